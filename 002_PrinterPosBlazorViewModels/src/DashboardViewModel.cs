@@ -106,7 +106,7 @@ namespace PrinterPosBlazor.ViewModels
         /// <summary>
         /// Imprimir pagina de prueba HTML en la impresora de la cola 1
         /// </summary>
-        [RelayCommand(IncludeCancelCommand = false, AllowConcurrentExecutions = false, CanExecute = nameof(PrintTestQueue1Can))]
+        [RelayCommand(AllowConcurrentExecutions = false, CanExecute = nameof(PrintTestQueue1Can))]
         private async Task PrintTestQueue1Async()
         {
             try
@@ -135,7 +135,7 @@ namespace PrinterPosBlazor.ViewModels
         /// <summary>
         /// Imprimir pagina de prueba PDF en la impresora de la cola 2
         /// </summary>
-        [RelayCommand(IncludeCancelCommand = false, AllowConcurrentExecutions = false, CanExecute = nameof(PrintTestQueue2Can))]
+        [RelayCommand(AllowConcurrentExecutions = false, CanExecute = nameof(PrintTestQueue2Can))]
         private async Task PrintTestQueue2Async()
         {
             try

@@ -12,5 +12,6 @@ public interface IViewModel : INotifyPropertyChanged, IDisposable
 {
     public string PageTitle { get; }
     ValueTask OnAfterRenderAsync();
+    ValueTask OnFirstRenderAsync();
     ValueTask OnViewInitializedAsync();
 }

@@ -49,7 +49,7 @@ namespace PrinterPosBlazor.ViewModels
         /// <summary>
         /// Cancela el evento
         /// </summary>
-        [RelayCommand(IncludeCancelCommand = false, AllowConcurrentExecutions = false, CanExecute = nameof(CancelCan))]
+        [RelayCommand(AllowConcurrentExecutions = false, CanExecute = nameof(CancelCan))]
         protected Task CancelAsync()
         {
             NavigationService.NavigateBack();
@@ -67,7 +67,7 @@ namespace PrinterPosBlazor.ViewModels
         /// <remarks>
         /// Utilize the <see cref="AuthenticationService"/> service to login.
         /// </remarks>
-        [RelayCommand(IncludeCancelCommand = false, AllowConcurrentExecutions = false, CanExecute = nameof(LoginCan))]
+        [RelayCommand(AllowConcurrentExecutions = false, CanExecute = nameof(LoginCan))]
         protected async Task LoginAsync()
         {
             // The loading indicator is keyed by this method's name. The finally block stops the

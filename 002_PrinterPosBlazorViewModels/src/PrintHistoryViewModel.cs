@@ -35,7 +35,7 @@ namespace PrinterPosBlazor.ViewModels
                 NavigationService.NavigateTo("/", forceLoad: false, replace: false);
             }
 
-            PageTitle = Labels.LoginTitle;
+            PageTitle = Labels.PrintHistory;
             await base.InternalOnViewInitializedAsync();
             await LoadPrintHistoryAsync();
             await LoadPrinterOptionsAsync();
