@@ -26,9 +26,13 @@ namespace PrinterPosRemoteAgent.Services
 
         /// <summary>
         /// The placeholders are the project id, the node path without an extension, and the query
-        /// string. The ".json" suffix marks a REST request to the database.
+        /// string. The ".json" suffix marks a REST request to the database. The setting
+        /// FIREBASE_DATABASE_EMULATOR_HOST (host:port) points it at a local server, which takes
+        /// the project id as its namespace.
         /// </summary>
-        private const string DATABASE_GET_PATH_FORMAT = "https://{0}.firebaseio.com/{1}.json?{2}";
+        private static string DATABASE_GET_PATH_FORMAT => Environment.GetEnvironmentVariable("FIREBASE_DATABASE_EMULATOR_HOST") is string emulatorHost && emulatorHost.Length > 0
+            ? "http://" + emulatorHost + "/{1}.json?ns={0}&{2}"
+            : "https://{0}.firebaseio.com/{1}.json?{2}";
 
         /// <summary>
         /// Realtime Database server value that the server replaces with its current time when the
