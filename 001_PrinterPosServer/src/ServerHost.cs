@@ -71,7 +71,7 @@ namespace PrinterPosServer
                     apiApp.RunAsync();
 
                     /* Storico path */
-                    PrintService.HistoryPath = PrintService.Settings.TempPath + "history.json";
+                    PrintService.HistoryPath = Path.Combine(PrintService.Settings.TempPath, "history.json");
 
                     /* Cloud connection */
                     RemoteMonitoring.StartMonitoringAsync();
