@@ -1,8 +1,8 @@
 /*
  * Binds a page to an injected view model: after base initialization it subscribes to the view
  * model's PropertyChanged and calls OnViewInitializedAsync, re-renders the page on every property
- * change, forwards each render to the view model's OnAfterRenderAsync after the first-render hook,
- * and on Dispose unsubscribes and disposes the view model.
+ * change, passes the first render to the view model's OnFirstRenderAsync and each render to its
+ * OnAfterRenderAsync after that, and on Dispose unsubscribes and disposes the view model.
  */
 using Microsoft.AspNetCore.Components;
 using PrinterPosBlazor.ViewModels;
@@ -57,6 +57,19 @@ public abstract class CoreComponentViewBase<T> : CoreComponentBase, IDisposable 
         if (ViewModel is not null)
         {
             await ViewModel.OnAfterRenderAsync();
+        }
+    }
+
+    /// <summary>
+    /// Passes the page's first render on to the view model's hook.
+    /// </summary>
+    protected override async ValueTask OnFirstRenderAsync()
+    {
+        await base.OnFirstRenderAsync();
+
+        if (ViewModel is not null)
+        {
+            await ViewModel.OnFirstRenderAsync();
         }
     }
 

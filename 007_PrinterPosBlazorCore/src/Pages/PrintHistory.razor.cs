@@ -16,6 +16,10 @@ namespace PrinterPosBlazorCore.Pages
     [Route("/printhistory")]
     public partial class PrintHistory : PrintHistoryBase
     {
-        
+        /// <summary>
+        /// The page's view model, injected like PrintHistoryBase's, so both hold the same instance.
+        /// </summary>
+        [Inject]
+        public required new PrintHistoryViewModel ViewModel { get; init; }
     }
 }

@@ -9,18 +9,15 @@
  */
 namespace PrinterPosBlazorCore.Pages.Settings
 {
-    using Blazored.LocalStorage;
     using Microsoft.AspNetCore.Components;
     using Microsoft.AspNetCore.Components.Rendering;
     using Microsoft.AspNetCore.Components.Web;
     using Microsoft.Extensions.DependencyInjection;
     using Microsoft.JSInterop;
     using Newtonsoft.Json;
-    using PrinterPosBlazor.Core;
     using PrinterPosBlazor.Model;
     using PrinterPosBlazor.Model.Globalization;
     using PrinterPosBlazor.ViewModels;
-    using PrinterPosBlazorCore.Menu;
     using PrinterPosBlazorCore.TemplateComponents;
     using System;
 

@@ -1,14 +1,25 @@
-/*
- * Code-behind for the login page, which receives its login view model and navigation service as
- * required init-only properties.
- */
-using PrinterPosBlazor.Model.Services;
+using PrinterPosBlazor.Model.Globalization;
 using PrinterPosBlazor.ViewModels;
+using PrinterPosBlazorCore.TemplateComponents;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
+using PrinterPosBlazor.Model.Services;
 
-namespace PrinterPosBlazorCore.Pages.User;
-
-public partial class Login
+namespace PrinterPosBlazorCore.Pages.User
 {
-    public required LoginViewModel ViewModel { get; init; }
-    public required INavigationService NavigationService { get; init; }
+    /// <summary>
+    /// A page the represents the login form.
+    /// </summary>
+    [Route("/user/login")]
+    public partial class Login : LoginBase
+    {
+        /// <summary>
+        /// Injected like LoginBase's members, so the markup and the base read the same instances.
+        /// </summary>
+        [Inject]
+        public required new LoginViewModel ViewModel { get; init; }
+
+        [Inject]
+        public required new INavigationService NavigationService { get; init; }
+    }
 }
