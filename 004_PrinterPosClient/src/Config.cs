@@ -2,6 +2,7 @@
  * Registers the settings-side services into a service collection the caller supplies: a scoped
  * navigation service, the given local storage instance and a singleton settings repository.
  */
+using Microsoft.Extensions.DependencyInjection;
 using PrinterPosBlazor.Model.Repositories;
 using PrinterPosBlazor.Model.Services;
 using PrinterPosClient.Repositories;

@@ -116,7 +116,7 @@ namespace PrinterPosClient
             services.AddSingleton<IAuthenticationService, AuthenticationService>();
             services.AddScoped<IErrorBoundaryLogger, MyErrorBoundaryLogger>();
             services.AddScoped<INavigationService, PrinterPosBlazorCore.Services.NavigationService>();
-            services.AddSingleton<IMonitorAgent, MonitorAgent>();
+            services.AddSingleton<IMonitorAgent>(RemoteMonitoring.MonitorAgent);
             services.AddSingleton<ILocalServerAgent, LocalServerAgent>();
             services.AddSingleton<ICloudServerAgent, CloudServerAgent>();
             services.AddSingleton<IPrinterUserInfoService, PrinterUserInfoService>();

@@ -1,6 +1,6 @@
 /*
  * Loads and saves the Settings model through the per-user application settings, converting between
- * them with the SettingsMapper extension methods.
+ * them with the SettingsMapper extension methods. A save also reloads PrintService.Settings.
  */
 using PrinterPosBlazor.Model;
 using PrinterPosBlazor.Model.Repositories;
@@ -25,6 +25,9 @@ public class SettingsRepository : ISettingsRepository
         value.MapToAppSettings(PrinterPosClient.Properties.Settings.Default);
         
         PrinterPosClient.Properties.Settings.Default.Save();
+
+        // The running server and cloud monitor read PrintService.Settings, the copy loaded at start.
+        PrinterPosPrint.PrintService.Settings?.Load();
         return ValueTask.CompletedTask;
     }
 }
