@@ -135,8 +135,7 @@ public class ClientTests : IAsyncLifetime
 
         await cloud.StartAsync();
         Assert.True(cloud.IsStarted);
-        var authentication = context!.Services.GetRequiredService<IAuthenticationService>();
-        Assert.True(await context.Services.GetRequiredService<IRemotePrintService>().RemotePrintHtmlContentAsync("queue1", "frontdesk", "<p>cloud</p>"));
+        Assert.True(await context!.Services.GetRequiredService<IRemotePrintService>().RemotePrintHtmlContentAsync("queue1", "frontdesk", "<p>cloud</p>"));
 
         await PrintServiceTests.WaitUntil(() => station.Printed("Kitchen").Length == 1);
         Assert.Equal("<p>cloud</p>", File.ReadAllText(station.Printed("Kitchen")[0]));
@@ -157,14 +156,14 @@ public class ClientTests : IAsyncLifetime
         Assert.Contains("Bar", app.Markup);
         Assert.Contains(Labels.NotAuthenticatedMessage, app.Markup);
 
-        app.Find("#LocalServerActive").Change(true);
+        await app.InvokeAsync(() => app.Find("#LocalServerActive").Change(true));
         await PrintServiceTests.WaitUntil(() => PrintStation.AnswersAsync().Result);
         app.WaitForAssertion(() => Assert.False(Button(app, Labels.TestQueue1).HasAttribute("disabled")));
-        Button(app, Labels.TestQueue1).Click();
+        await app.InvokeAsync(() => Button(app, Labels.TestQueue1).Click());
         await PrintServiceTests.WaitUntil(() => station.Printed("Kitchen").Length == 1);
         Assert.Equal(File.ReadAllText("htmltest.html"), File.ReadAllText(station.Printed("Kitchen")[0]));
 
-        app.Find("#LocalServerActive").Change(false);
+        await app.InvokeAsync(() => app.Find("#LocalServerActive").Change(false));
         Assert.False(ServerHost.IsStarted);
     }
 
@@ -173,11 +172,11 @@ public class ClientTests : IAsyncLifetime
     {
         var app = Pages().Render<App>();
         app.WaitForAssertion(() => Assert.Contains(Labels.TestQueue1, app.Markup), TimeSpan.FromSeconds(10));
-        Button(app, Labels.Settings).Click();
+        await app.InvokeAsync(() => Button(app, Labels.Settings).Click());
         app.WaitForAssertion(() => Assert.Equal(3, app.FindAll("#Queue1PrinterName option").Count));
 
-        app.Find("#Queue1PrinterName").Change("Bar");
-        app.Find("form").Submit();
+        await app.InvokeAsync(() => app.Find("#Queue1PrinterName").Change("Bar"));
+        await app.InvokeAsync(() => app.Find("form").Submit());
 
         app.WaitForAssertion(() => Assert.Equal("Bar", PrintService.Settings!.Queue1PrinterName));
         Assert.Equal("Bar", (await settingsRepository.LoadAsync()).Queue1PrinterName);
@@ -195,13 +194,13 @@ public class ClientTests : IAsyncLifetime
         app.WaitForAssertion(() => Assert.Equal(3, app.FindAll("#CloudRemoteQueue1 option").Count), TimeSpan.FromSeconds(10));
         Assert.Equal(["", "frontdesk", "kitchen"], app.FindAll("#CloudDeviceName option").Select(o => o.GetAttribute("value")));
 
-        app.Find("#CloudRemoteQueue2").Change("queue1");
+        await app.InvokeAsync(() => app.Find("#CloudRemoteQueue2").Change("queue1"));
         app.WaitForAssertion(() => Assert.Contains(Labels.CloudRemoteQueuesDifferentMessage, app.Markup));
         Assert.True(Button(app, Labels.Save).HasAttribute("disabled"));
 
-        app.Find("#CloudRemoteQueue1").Change("queue2");
-        app.Find("#CloudDeviceName").Change("kitchen");
-        app.Find("form").Submit();
+        await app.InvokeAsync(() => app.Find("#CloudRemoteQueue1").Change("queue2"));
+        await app.InvokeAsync(() => app.Find("#CloudDeviceName").Change("kitchen"));
+        await app.InvokeAsync(() => app.Find("form").Submit());
         app.WaitForAssertion(() => Assert.Equal("kitchen", PrintService.Settings!.CloudDeviceName));
         Assert.Equal(("queue2", "queue1", "Kitchen"), (PrintService.Settings.CloudRemoteQueue1, PrintService.Settings.CloudRemoteQueue2, PrintService.Settings.Queue1PrinterName));
     }
@@ -214,33 +213,33 @@ public class ClientTests : IAsyncLifetime
 
         var app = Pages().Render<App>();
         app.WaitForAssertion(() => Assert.Contains(Labels.TestQueue1, app.Markup), TimeSpan.FromSeconds(10));
-        Button(app, Labels.PrintHistory).Click();
+        await app.InvokeAsync(() => Button(app, Labels.PrintHistory).Click());
         app.WaitForAssertion(() => Assert.Single(app.FindAll("tbody tr")));
         Assert.Contains("Kitchen", app.Find("tbody tr").TextContent);
 
-        Button(app, Labels.PreviewButton).Click();
-        app.Find("#SelectedQueue").Change("Bar");
-        Button(app, Labels.PrintButton).Click();
+        await app.InvokeAsync(() => Button(app, Labels.PreviewButton).Click());
+        await app.InvokeAsync(() => app.Find("#SelectedQueue").Change("Bar"));
+        await app.InvokeAsync(() => Button(app, Labels.PrintButton).Click());
         await PrintServiceTests.WaitUntil(() => station.Printed("Bar").Length == 1);
         Assert.Equal("<p>history</p>", File.ReadAllText(station.Printed("Bar")[0]));
         context!.JSInterop.VerifyInvoke("changeIframeContent", 2);
     }
 
     [Fact]
-    public void LoginSignsTheUserInAndShowsARefusal()
+    public async Task LoginSignsTheUserInAndShowsARefusal()
     {
         var app = Pages().Render<App>();
         app.WaitForAssertion(() => Assert.Contains(Labels.Signin, app.Markup), TimeSpan.FromSeconds(10));
-        Button(app, Labels.Signin).Click();
+        await app.InvokeAsync(() => Button(app, Labels.Signin).Click());
         app.WaitForAssertion(() => app.Find("#Username"));
 
-        app.Find("#Username").Input("ana@example.com");
-        app.Find("#Password").Input("wrong");
-        app.Find("form").Submit();
+        await app.InvokeAsync(() => app.Find("#Username").Input("ana@example.com"));
+        await app.InvokeAsync(() => app.Find("#Password").Input("wrong"));
+        await app.InvokeAsync(() => app.Find("form").Submit());
         app.WaitForAssertion(() => Assert.Contains(Labels.LoginErrorMessage, app.Markup), TimeSpan.FromSeconds(10));
 
-        app.Find("#Password").Input("ana-secret");
-        app.Find("form").Submit();
+        await app.InvokeAsync(() => app.Find("#Password").Input("ana-secret"));
+        await app.InvokeAsync(() => app.Find("form").Submit());
         var authentication = context!.Services.GetRequiredService<IAuthenticationService>();
         app.WaitForAssertion(() => Assert.True(authentication.IsAuthenticated), TimeSpan.FromSeconds(10));
         app.WaitForAssertion(() => Assert.Contains(Labels.CloudSettings, app.Markup), TimeSpan.FromSeconds(10));

@@ -48,7 +48,7 @@ public class FakeSettingsRepository : ISettingsRepository
     public ValueTask SaveAsync(Settings value) { Stored = value; SaveCount++; return ValueTask.CompletedTask; }
 }
 
-public class FakeLocalServerAgent : INotifyPropertyChangedStub, ILocalServerAgent
+public class FakeLocalServerAgent : PropertyChangedStub, ILocalServerAgent
 {
     public List<string> Printers { get; } = new() { "P1", "P2" };
     public List<string> Calls { get; } = new();
@@ -82,7 +82,7 @@ public class FakeRemotePrintService : IRemotePrintService
     public ValueTask<bool> RemotePrintHtmlContentAsync(string queueName, string deviceName, string htmlContent) => ValueTask.FromResult(Result);
 }
 
-public abstract class INotifyPropertyChangedStub : INotifyPropertyChanged
+public abstract class PropertyChangedStub : INotifyPropertyChanged
 {
     public event PropertyChangedEventHandler? PropertyChanged { add { } remove { } }
 }

@@ -132,12 +132,10 @@ public class ServerTests : IDisposable
     {
         await PrintStation.StartServerAsync();
         await PrintStation.StopServerAsync();
-        Assert.False(ServerHost().IsStarted);
+        Assert.False(PrinterPosServer.ServerHost.IsStarted);
 
         await PrintStation.StartServerAsync();
         await PostAsync("/print/html/1", JsonContent.Create(new { HTMLSource = "<p>again</p>" }));
         await PrintServiceTests.WaitUntil(() => station.Printed("Kitchen").Length == 1);
     }
-
-    private static (bool IsStarted, int _) ServerHost() => (PrinterPosServer.ServerHost.IsStarted, 0);
 }
