@@ -50,13 +50,7 @@ public partial class SettingsCloudViewModel : PrintUserInfoBaseViewModel
     public bool UseCloud
     {
         get => useCloud;
-        set
-        {
-            if (SetProperty(ref useCloud, value, true))
-            {
-                SaveCommand.NotifyCanExecuteChanged();
-            }
-        }
+        set => SetProperty(ref useCloud, value, true);
     }
 
     [Display(ResourceType = typeof(Labels), Name = nameof(Labels.CloudDeviceName))]

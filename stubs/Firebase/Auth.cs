@@ -19,13 +19,10 @@ namespace Firebase.Auth
 
     public class FirebaseAuthException : Exception
     {
+        /// <summary>The message is the error Firebase answered with, e.g. INVALID_PASSWORD.</summary>
         public FirebaseAuthException(string reason) : base(reason)
         {
-            Reason = reason;
         }
-
-        /// <summary>The error message Firebase answered with, e.g. INVALID_PASSWORD.</summary>
-        public string Reason { get; }
     }
 
     public class FirebaseCredential

@@ -45,7 +45,7 @@ namespace Firebase.Database
 
         internal FirebaseOptions Options { get; }
 
-        internal static TimeSpan PollInterval { get; set; } = TimeSpan.FromMilliseconds(500);
+        internal static readonly TimeSpan PollInterval = TimeSpan.FromMilliseconds(500);
 
         public FirebaseQuery Child(string path) => new(this, path.Trim('/'), []);
 
