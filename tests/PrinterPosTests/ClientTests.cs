@@ -206,6 +206,15 @@ public class ClientTests : IAsyncLifetime
     }
 
     [Fact]
+    public void AboutShowsItsViewModelsTitleAndText()
+    {
+        Pages();
+        var app = Open("/about");
+        app.WaitForAssertion(() => Assert.Equal("About", app.Find("main h1").TextContent), TimeSpan.FromSeconds(10));
+        Assert.Equal("About desc", app.Find("main section").TextContent);
+    }
+
+    [Fact]
     public async Task PrintHistoryListsJobsAndReprintsTheSelectedOne()
     {
         await PrintService.SilentHtmlPrintAsync("<p>history</p>", "Kitchen", null);
