@@ -321,6 +321,8 @@ namespace PrinterPosRemoteAgent
         {
             queue1Subscription?.Dispose();
             queue1Subscription = null;
+            queue1SubscriptionDelete?.Dispose();
+            queue1SubscriptionDelete = null;
             OnPropertyChanged(nameof(IsMonitoringQueue1));
         }
 
@@ -328,6 +330,8 @@ namespace PrinterPosRemoteAgent
         {
             queue2Subscription?.Dispose();
             queue2Subscription = null;
+            queue2SubscriptionDelete?.Dispose();
+            queue2SubscriptionDelete = null;
             OnPropertyChanged(nameof(IsMonitoringQueue2));
         }
 
@@ -342,7 +346,9 @@ namespace PrinterPosRemoteAgent
                 if (disposing)
                 {
                     queue1Subscription?.Dispose();
+                    queue1SubscriptionDelete?.Dispose();
                     queue2Subscription?.Dispose();
+                    queue2SubscriptionDelete?.Dispose();
                 }
 
                 disposedValue = true;
@@ -443,14 +449,16 @@ namespace PrinterPosRemoteAgent
                             .OrderBy("printed")
                             .EqualTo(false)
                             .AsObservable<RemotePrint>()
-                            .Subscribe(
-                            async rp =>
+                            // Each job is handled to the end before the next one starts, and a
+                            // failure of the delegate or of the patch reaches the error handler.
+                            .Select(rp => Observable.FromAsync(async () =>
                             {
                                 // The server query already filters on printed == false, and this
-                                // check also skips any event whose object arrives already printed.
+                                // check also skips any event whose object arrives already printed,
+                                // or none at all when a job leaves the filter.
                                 // The delegate receives the job's request field, which
                                 // RemotePrintService fills with Base64-encoded JSON.
-                                bool success = (!rp.Object.printed);
+                                bool success = (rp.Object != null && !rp.Object.printed);
                                 if (success)
                                 {
                                    success = await nextItemDelegateAsync(rp.Object.request);
@@ -465,7 +473,10 @@ namespace PrinterPosRemoteAgent
                                     // subscription's range.
                                     await SetJobAsPrintedAsync(userId, queueName, deviceName, rp.Key);
                                 }
-                            },
+                            }))
+                            .Concat()
+                            .Subscribe(
+                            _ => { },
                             ex => stopMonitoring() // Handle errors here
                         );
 
@@ -482,8 +493,8 @@ namespace PrinterPosRemoteAgent
                                 // starts, from local midnight: it runs from one year back to seven
                                 // days back. For example, a job stamped eight days before the
                                 // start is matched and one stamped three days before is not. Only
-                                // printed matches are deleted.
-                                if(rp.Object.printed)
+                                // printed matches are deleted; a deleted job comes with no object.
+                                if(rp.Object != null && rp.Object.printed)
                                 {
                                     DeleteOldJob(userId, queueName, deviceName, rp.Key);                                    
                                 }

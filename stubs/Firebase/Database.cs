@@ -4,7 +4,7 @@
  * (/{path}.json with auth, orderBy, equalTo, startAt and endAt). The setting
  * FIREBASE_DATABASE_EMULATOR_HOST (host:port) points it at a local server, naming the database by
  * the first label of the base address's host (?ns=). AsObservable polls the query and emits each
- * matching child when it first appears or changes.
+ * matching child when it first appears or changes, and an event with no object when it leaves.
  */
 using System.Reactive.Linq;
 using System.Text;
@@ -100,8 +100,9 @@ namespace Firebase.Database.Query
         public Task DeleteAsync() => SendAsync(HttpMethod.Delete, null);
 
         /// <summary>
-        /// Polls the query and emits each child whose value is new or changed since the last poll;
-        /// the first failure ends the stream with OnError.
+        /// Polls the query and emits each child whose value is new or changed since the last poll,
+        /// and a delete event (no object) for each child that has left it; the first failure ends
+        /// the stream with OnError.
         /// </summary>
         public IObservable<FirebaseEvent<T>> AsObservable<T>()
         {
@@ -121,6 +122,11 @@ namespace Firebase.Database.Query
                                 seen[child.Name] = text;
                                 observer.OnNext(new FirebaseEvent<T>(child.Name, child.Value.ToObject<T>()));
                             }
+                        }
+                        foreach (var gone in seen.Keys.Where(key => children.Property(key) == null).ToList())
+                        {
+                            seen.Remove(gone);
+                            observer.OnNext(new FirebaseEvent<T>(gone, default));
                         }
                         await Task.Delay(FirebaseClient.PollInterval, cancellationToken);
                     }

@@ -61,6 +61,17 @@ public class RemoteAgentTests : IAsyncLifetime
         await Task.Delay(1200);
         Assert.Single(queue1Requests);
         Assert.Single(queue2Requests);
+
+        // The printed job has left the watched set; the slot still takes new jobs.
+        Assert.True(await remote.RemotePrintHtmlContentAsync("queue1", "frontdesk", "<p>three</p>"));
+        await PrintServiceTests.WaitUntil(() => queue1Requests.Count == 2);
+
+        // A delegate that throws stops its slot instead of ending the process.
+        var failing = EmulatorHost.NewAgent(_ => throw new FormatException("bad request"), _ => ValueTask.FromResult(true));
+        await failing.AuthClient!.SignInWithEmailAndPasswordAsync("ana@example.com", "ana-secret");
+        await failing.StartMonitoringQueue1Async("kitchen", "queue1");
+        Assert.True(await remote.RemotePrintHtmlContentAsync("queue1", "kitchen", "<p>four</p>"));
+        await PrintServiceTests.WaitUntil(() => !failing.IsMonitoringQueue1);
     }
 
     [Fact]
@@ -70,11 +81,28 @@ public class RemoteAgentTests : IAsyncLifetime
         await emulator.SendAsync(agent, HttpMethod.Put, "printqueues/uid-ana/queue1/kitchen",
             $"{{\"old\":{{\"printed\":true,\"timestamp\":{DaysAgo(8)}}},\"recent\":{{\"printed\":true,\"timestamp\":{DaysAgo(3)}}}}}");
 
-        await agent.StartMonitoringQueue1Async("kitchen", "queue1");
+        async Task<bool> GoneAsync(string job) => (await emulator.SendAsync(agent, HttpMethod.Get, "printqueues/uid-ana/" + job)).Type == Newtonsoft.Json.Linq.JTokenType.Null;
+        Task PutOldAsync(string job) => emulator.SendAsync(agent, HttpMethod.Put, "printqueues/uid-ana/" + job, $"{{\"printed\":true,\"timestamp\":{DaysAgo(9)}}}");
 
-        await PrintServiceTests.WaitUntil(() => emulator.SendAsync(agent, HttpMethod.Get, "printqueues/uid-ana/queue1/kitchen/old").Result.Type == Newtonsoft.Json.Linq.JTokenType.Null);
+        await agent.StartMonitoringQueue1Async("kitchen", "queue1");
+        await agent.StartMonitoringQueue2Async("kitchen", "queue2");
+
+        await PrintServiceTests.WaitUntil(() => GoneAsync("queue1/kitchen/old").Result);
         Assert.True((bool)(await emulator.SendAsync(agent, HttpMethod.Get, "printqueues/uid-ana/queue1/kitchen/recent"))["printed"]!);
         Assert.Empty(queue1Requests);
+
+        // The deleted job has left the range; later old jobs are deleted too.
+        await PutOldAsync("queue1/kitchen/older");
+        await PrintServiceTests.WaitUntil(() => GoneAsync("queue1/kitchen/older").Result);
+
+        // A stopped slot and a disposed agent delete nothing more.
+        agent.StopMonitoringQueue1();
+        agent.Dispose();
+        await PutOldAsync("queue1/kitchen/after-stop");
+        await PutOldAsync("queue2/kitchen/after-dispose");
+        await Task.Delay(1500);
+        Assert.False(await GoneAsync("queue1/kitchen/after-stop"));
+        Assert.False(await GoneAsync("queue2/kitchen/after-dispose"));
     }
 
     [Fact]

@@ -33,7 +33,7 @@ namespace PrinterPosRemoteAgent.Services
 
         public void DeleteUser()
         {
-            this.saveAction(string.Empty);
+            this.saveAction(string.Empty).Wait();
         }
 
         public virtual async Task DeleteUserAsync()

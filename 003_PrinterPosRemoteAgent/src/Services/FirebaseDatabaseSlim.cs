@@ -122,11 +122,12 @@ namespace PrinterPosRemoteAgent.Services
 
         /// <summary>
         /// Parses whatever GetJsonAsync returned, so the body of a non-success response is also
-        /// parsed as T.
+        /// parsed as T; when the request itself failed, the result is default(T).
         /// </summary>
         public async Task<T> GetAsync<T>(string path, QueryBuilder query)
         {
-            return FromJson<T>(await GetJsonAsync(path, query));
+            var json = await GetJsonAsync(path, query);
+            return json == null ? default : FromJson<T>(json);
         }
 
         /// <summary>
