@@ -109,6 +109,7 @@ namespace PrinterPosServer
             }
             catch (Exception)
             {
+                operationResult = unexpectedErrorPrintOperationResult;
             }
             return operationResult;
         }
@@ -118,7 +119,7 @@ namespace PrinterPosServer
         /// </summary>
         public async Task<PrintOperationResult?> PostPrintPdfBase64(HttpContext context, string printerId)
         {
-            PrintOperationResult? operationResult = null;
+            PrintOperationResult? operationResult = unexpectedErrorPrintOperationResult;
             try
             {
                 /* Default add headers */

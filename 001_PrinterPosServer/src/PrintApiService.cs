@@ -82,7 +82,7 @@ namespace PrinterPosServer
             {
                 Directory.CreateDirectory(TempPath);
             }
-            return $"{TempPath}/{DateTime.Now.ToString("yyyyMMdd-HHmmss-ff")}.pdf";
+            return $"{TempPath}/{DateTime.Now.ToString("yyyyMMdd-HHmmss-ff")}-{Guid.NewGuid():N}.pdf";
         }
 
         /// <summary>

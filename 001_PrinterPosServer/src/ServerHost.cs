@@ -38,7 +38,7 @@ namespace PrinterPosServer
             {
                 if (lockCheckQueue == null)
                 {
-                    lockCheckQueue = new SemaphoreSlim(1, 1);
+                    Interlocked.CompareExchange(ref lockCheckQueue, new SemaphoreSlim(1, 1), null);
                 }
                 return lockCheckQueue;
             }
@@ -68,7 +68,7 @@ namespace PrinterPosServer
 
                     /* Inizializzazione routes */
                     MapRoutes(apiApp);
-                    apiApp.RunAsync();
+                    apiApp.StartAsync().GetAwaiter().GetResult();
 
                     /* Storico path */
                     PrintService.HistoryPath = Path.Combine(PrintService.Settings.TempPath, "history.json");

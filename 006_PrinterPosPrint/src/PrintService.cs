@@ -125,6 +125,9 @@ public class PrintService
             {
                 await printingQueueLock.WaitAsync();
 
+                // Another run may have taken the last job while this one waited.
+                if (printQueue.Count == 0) continue;
+
                 var printService = PrintWorker;
 
                 var currentJob = await DequeueJobAsync();
@@ -241,9 +244,9 @@ public class PrintService
                                     Content = content,
                                 };
 
-                                // Completion is reported once the response is read, whatever its
-                                // status code; only transport and URI errors reach the catch.
-                                await httpClient.SendAsync(request, HttpCompletionOption.ResponseContentRead);
+                                // Completion is reported once a success response is read; an
+                                // error status, like transport and URI errors, reaches the catch.
+                                (await httpClient.SendAsync(request, HttpCompletionOption.ResponseContentRead)).EnsureSuccessStatusCode();
 
                                 PrinterCompletedDelegate?.Invoke(job.RemotePath);
                             }

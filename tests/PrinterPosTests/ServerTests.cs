@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http.Json;
+using System.Net.Sockets;
 using System.Text;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
@@ -110,7 +111,11 @@ public class ServerTests : IDisposable
         var port = EmulatorHost.FreePort();
         var builder = WebApplication.CreateBuilder(["--urls", $"http://127.0.0.1:{port}"]);
         await using var other = builder.Build();
-        other.MapPost("/print/html/{printerId}", async (HttpRequest request) => received.Add(await new StreamReader(request.Body).ReadToEndAsync()));
+        other.MapPost("/print/html/{printerId}", async (HttpRequest request, string printerId) =>
+        {
+            received.Add(await new StreamReader(request.Body).ReadToEndAsync());
+            return printerId == "2" ? Results.StatusCode(500) : Results.Ok();
+        });
         await other.StartAsync();
 
         var remotePath = $"http://127.0.0.1:{port}/print/html/1";
@@ -125,11 +130,23 @@ public class ServerTests : IDisposable
         await PrintServiceTests.WaitUntil(() => station.Printed("Kitchen").Length == 1);
         Assert.Contains("notfound:" + unreachable, station.Events);
         Assert.Equal("<p>near</p>", File.ReadAllText(station.Printed("Kitchen")[0]));
+
+        var refusing = $"http://127.0.0.1:{port}/print/html/2";
+        await PrintService.SilentHtmlPrintAsync("<p>refused</p>", "Bar", refusing);
+        await PrintServiceTests.WaitUntil(() => station.Printed("Bar").Length == 1);
+        Assert.Contains("notfound:" + refusing, station.Events);
+        Assert.DoesNotContain("completed:" + refusing, station.Events);
     }
 
     [Fact]
     public async Task AStoppedServerStopsAnsweringAndPrintsAgainAfterARestart()
     {
+        var busy = new TcpListener(IPAddress.Loopback, 8888);
+        busy.Start();
+        PrinterPosServer.ServerHost.StartHost();
+        Assert.False(PrinterPosServer.ServerHost.IsStarted);
+        busy.Stop();
+
         await PrintStation.StartServerAsync();
         await PrintStation.StopServerAsync();
         Assert.False(PrinterPosServer.ServerHost.IsStarted);
