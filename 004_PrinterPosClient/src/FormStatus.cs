@@ -104,7 +104,7 @@ namespace PrinterPosClient
         /// </summary>
         private void ConfigureBlazorServices(ServiceCollection services, string baseAddress)
         {
-            LoggerFactory.Create(builder => builder.AddConsole());
+            services.AddLogging(builder => builder.AddConsole());
             // This single HttpClient is handed only to RemotePrintService; other components get
             // the separate scoped HttpClient registered next.
             var httpClientFirebase = new HttpClient();

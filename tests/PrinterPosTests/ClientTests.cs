@@ -86,6 +86,10 @@ public class ClientTests : IAsyncLifetime
     {
         await RemoteMonitoring.LocalStorageService!.SetItemAsStringAsync("key", "value");
         Assert.Equal("value", await new LocalStorageService().GetItemAsStringAsync("key"));
+        await ((LocalStorageService)RemoteMonitoring.LocalStorageService).SetItemAsync("count", 3);
+        var restarted = new LocalStorageService();
+        Assert.Equal(3, await restarted.GetItemAsync<int>("count"));
+        Assert.Null(await restarted.GetItemAsync<string>("missing"));
 
         var all = new Settings("es", "T", true, "Q2", "Q1", true, "c1", "c2", "dev", "http://r1", "http://r2");
         await settingsRepository.SaveAsync(all);
@@ -121,6 +125,9 @@ public class ClientTests : IAsyncLifetime
         await PrintServiceTests.WaitUntil(() => station.Printed("Bar").Length == 1);
         Assert.Equal(File.ReadAllBytes("Printtestpage.pdf"), File.ReadAllBytes(station.Printed("Bar")[0]));
         Assert.Equal(2, (await agent.GetPrintHistoryAsync()).Count);
+        ServerHost.PrintNativeHandler = new FailingPrintHandler();
+        await Assert.ThrowsAsync<IOException>(() => agent.SilentHtmlPrintAsync("<p>agent</p>", "Kitchen").AsTask());
+        await Assert.ThrowsAsync<IOException>(() => agent.SilentPrintAsync("Printtestpage.pdf", "Bar").AsTask());
 
         await agent.StopAsync();
         Assert.False(agent.IsStarted);

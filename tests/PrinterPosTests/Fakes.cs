@@ -21,7 +21,8 @@ public class FakeNavigation : INavigationService
     public void NavigateBack() => BackCount++;
     public void NavigateTo(string uri, bool forceLoad = false, bool replace = false) => Visited.Add(uri);
     public void StartLoadingByProcessName(string processName) { }
-    public Task ReportExceptionAsync(Exception ex) => Task.CompletedTask;
+    public List<Exception> Reported { get; } = new();
+    public Task ReportExceptionAsync(Exception ex) { Reported.Add(ex); return Task.CompletedTask; }
     public void StopLoadingByProcessName(string processName) { }
 }
 
@@ -80,6 +81,13 @@ public class FakeRemotePrintService : IRemotePrintService
 {
     public bool Result { get; set; }
     public ValueTask<bool> RemotePrintHtmlContentAsync(string queueName, string deviceName, string htmlContent) => ValueTask.FromResult(Result);
+}
+
+public class FailingPrintHandler : PrinterPosPrint.IPrintNativeHandler
+{
+    public ValueTask SilentHtmlPrintAsync(string htmlSourceCode, string printerName) => ValueTask.FromException(new IOException("jammed"));
+    public ValueTask SilentPrintAsync(string pdfPathAndFileName, string printerName) => ValueTask.FromException(new IOException("jammed"));
+    public ValueTask<IList<string>> GetPrinterNamesAsync() => ValueTask.FromResult<IList<string>>([]);
 }
 
 public abstract class PropertyChangedStub : INotifyPropertyChanged

@@ -36,18 +36,18 @@ public class LocalServerAgent : ObservableObjectBase, ILocalServerAgent
 
     /// <summary>
     /// Task.Run places the native handler call on a thread-pool thread instead of the caller's
-    /// thread.
+    /// thread, and the handler's task is awaited, so its failure reaches the caller.
     /// </summary>
     public async ValueTask SilentHtmlPrintAsync(string htmlSourceCode, string printerName) =>
-       await Task.Run(() =>
+       await Task.Run(async () =>
        {
-           ServerHost.PrintNativeHandler.SilentHtmlPrintAsync(htmlSourceCode, printerName);
+           await ServerHost.PrintNativeHandler.SilentHtmlPrintAsync(htmlSourceCode, printerName);
        });
 
     public async ValueTask SilentPrintAsync(string pdfPathAndFileName, string printerName) =>
-        await Task.Run(() =>
+        await Task.Run(async () =>
         {
-            ServerHost.PrintNativeHandler.SilentPrintAsync(pdfPathAndFileName, printerName);
+            await ServerHost.PrintNativeHandler.SilentPrintAsync(pdfPathAndFileName, printerName);
         });
 
     public ValueTask StartAsync()

@@ -51,8 +51,12 @@ public class LocalStorageService : ILocalStorageService
     public ValueTask<string?> GetItemAsStringAsync(string key, CancellationToken? cancellationToken = null)
         => ValueTask.FromResult(localSettings.ContainsKey(key) ? localSettings[key]?.ToString() : null);
 
+    /// <summary>
+    /// A missing key gives default; a value read back from the saved JSON is converted to T.
+    /// </summary>
     public ValueTask<T?> GetItemAsync<T>(string key, CancellationToken? cancellationToken = null)
-        => ValueTask.FromResult((T?)localSettings[key]);
+        => ValueTask.FromResult(!localSettings.TryGetValue(key, out var value) ? default
+            : value is JsonElement element ? element.Deserialize<T>() : (T?)value);
 
     /// <summary>
     /// The keys are copied into a new list, so later writes do not change what the caller holds.
