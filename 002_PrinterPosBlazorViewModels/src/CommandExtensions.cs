@@ -20,8 +20,7 @@ namespace PrinterPosBlazor.ViewModels
         /// <returns></returns>
         public static bool CanExecute(this ICommand? command)
         {
-            // A null command counts as not executable here, but CanNotExecute also returns false
-            // for null, so the two are not opposites when the command is null.
+            // A null command counts as not executable here, and CanNotExecute returns true for it.
             if (command is null)
                 return false;
 
@@ -36,7 +35,7 @@ namespace PrinterPosBlazor.ViewModels
         public static bool CanNotExecute(this ICommand? command)
         {
             if (command is null)
-                return false;
+                return true;
 
             return !command.CanExecute(default);
         }

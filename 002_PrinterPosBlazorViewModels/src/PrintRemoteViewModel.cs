@@ -104,6 +104,7 @@ namespace PrinterPosBlazor.ViewModels
                 if (SetProperty(ref printQueue, value, true))
                 {
                     OnPropertyChanged(nameof(PrintQueue));
+                    PrintCommand.NotifyCanExecuteChanged();
                 }
             }
         }
@@ -130,6 +131,12 @@ namespace PrinterPosBlazor.ViewModels
             // not shown while this one is pending.
             HasPrintError = false;
             HasPrintSucess = false;
+            // Fields never set have not been validated yet, so all are validated before sending.
+            ValidateAllProperties();
+            if (HasErrors)
+            {
+                return;
+            }
             // The null-forgiving operators rely on the Required validation above. A false return
             // sets HasPrintError and clears HasPrintSucess.
             bool requestSuccess = await RemotePrintService.RemotePrintHtmlContentAsync(PrintQueue!, CloudDeviceName!, DocumentContent!);

@@ -1,4 +1,9 @@
+using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using PrinterPosBlazor.Model.Services;
+using PrinterPosBlazor.ViewModels;
+using PrinterPosBlazorCore.Pages;
 using Microsoft.Extensions.Logging.Abstractions;
 using PrinterPosBlazorCore.Services;
 using PrinterPosRemoteAgent.Services;
@@ -35,6 +40,23 @@ public class BlazorCoreTests
         Assert.Equal(["queue1", "queue2"], info.Queues.Select(q => q.Name));
         Assert.Equal(["frontdesk", "kitchen"], info.Queues[0].Devices);
         Assert.Equal(["frontdesk"], info.Queues[1].Devices);
+    }
+
+    [Fact]
+    public async Task AFailingFirstRenderIsReportedToTheNavigationService()
+    {
+        await using var context = new BunitContext();
+        context.JSInterop.SetupVoid("initIframe", _ => true).SetException(new InvalidOperationException("no preview"));
+        var navigation = new FakeNavigation();
+        context.Services.AddSingleton<INavigationService>(navigation);
+        context.Services.AddSingleton<IAuthenticationService>(new FakeAuthentication());
+        context.Services.AddSingleton(new PrintHistoryViewModel(navigation, NullLogger<PrintHistoryViewModel>.Instance, new FakeLocalServerAgent(),
+            new FakeSettingsRepository { Stored = new PrinterPosBlazor.Model.Settings("en", "Temp", true, "Bar", "Kitchen", false, "", "", "", "", "") }));
+
+        context.Render<PrintHistory>();
+
+        await PrintServiceTests.WaitUntil(() => navigation.Reported.Count == 1);
+        Assert.Equal("no preview", navigation.Reported[0].Message);
     }
 
     [Fact]

@@ -113,12 +113,18 @@ public class ViewModelTests
 
         Assert.Equal(["d1", "d2", "d3"], vm.DevicesOptions);
         Assert.Empty(vm.QueueOptions!);
+        await vm.PrintCommand.ExecuteAsync(null);
+        Assert.False(vm.HasPrintError);
+        Assert.False(vm.PrintCommand.CanExecute(null));
         vm.CloudDeviceName = "d1";
         Assert.Equal(["bar", "kitchen"], vm.QueueOptions);
         vm.CloudDeviceName = "d3";
         Assert.Equal(["bar"], vm.QueueOptions);
 
+        var requeried = 0;
+        vm.PrintCommand.CanExecuteChanged += (_, _) => requeried++;
         vm.PrintQueue = "bar";
+        Assert.Equal(1, requeried);
         vm.DocumentContent = "<p>hi</p>";
         await vm.PrintCommand.ExecuteAsync(null);
         Assert.True(vm.HasPrintError);

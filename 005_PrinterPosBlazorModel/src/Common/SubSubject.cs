@@ -72,9 +72,10 @@ namespace PrinterPosBlazor.Model.Common {
         public System.IDisposable Subscribe(System.Action<T> action, bool executeBackground = false, System.Action<System.Exception, T>? subscriptionErrorAction = null) {
             SubjectSubscription<T> subjectSubscription = new SubjectSubscription<T>(action, executeBackground, subscriptionErrorAction);
 
-            // The list has to exist before it can be used as the lock object.
+            // The list has to exist before it can be used as the lock object; only the first of
+            // two concurrent callers sets it.
             if (subscriptions == null)
-                subscriptions = new System.Collections.Generic.List<SubjectSubscription<T>>(INITIAL_SUB_SIZE);
+                System.Threading.Interlocked.CompareExchange(ref subscriptions, new System.Collections.Generic.List<SubjectSubscription<T>>(INITIAL_SUB_SIZE), null);
 
             lock (subscriptions) {
                 subscriptions.Add(subjectSubscription);

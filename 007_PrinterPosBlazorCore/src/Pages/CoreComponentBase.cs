@@ -1,7 +1,7 @@
 /*
  * Gives every page the injected navigation, authentication and JavaScript services, a NavigateTo
  * helper, and a one-time hook, OnFirstRenderAsync, that runs after the first render and passes any
- * exception to ReportException instead of rethrowing it.
+ * exception to ReportException, which hands it to the navigation service, instead of rethrowing it.
  */
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
@@ -51,9 +51,12 @@ public abstract class CoreComponentBase : ComponentBase
         }
     }
 
-    protected ValueTask ReportException(Exception ex)
+    protected async ValueTask ReportException(Exception ex)
     {
-        return ValueTask.CompletedTask;
+        if (NavigationService != null)
+        {
+            await NavigationService.ReportExceptionAsync(ex);
+        }
     }
 
     protected virtual ValueTask OnFirstRenderAsync()
