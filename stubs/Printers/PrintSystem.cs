@@ -29,7 +29,19 @@ public static class PrintSystem
             : new List<string>();
 
     public static Task PrintPdfAsync(byte[] document, string printerName) =>
-        File.WriteAllBytesAsync(NewSpoolFile(printerName, ".pdf"), document);
+        SpoolAsync(printerName, ".pdf", part => File.WriteAllBytesAsync(part, document));
+
+    /// <summary>
+    /// Writes a job beside the printers' folders and then moves it into the printer's folder
+    /// whole, so a printer never holds a half-written job.
+    /// </summary>
+    internal static async Task SpoolAsync(string printerName, string extension, Func<string, Task> write)
+    {
+        var file = NewSpoolFile(printerName, extension);
+        var part = Path.Combine(SpoolFolder, Path.GetFileName(file) + ".part");
+        await write(part);
+        File.Move(part, file);
+    }
 
     /// <summary>A new file in the printer's folder, named in print order.</summary>
     internal static string NewSpoolFile(string printerName, string extension)
@@ -51,7 +63,7 @@ public sealed class PageRenderer : IDisposable
     public Task PrintHtmlAsync(string htmlSourceCode, string printerName)
     {
         ObjectDisposedException.ThrowIf(disposed, this);
-        return File.WriteAllTextAsync(PrintSystem.NewSpoolFile(printerName, ".html"), htmlSourceCode);
+        return PrintSystem.SpoolAsync(printerName, ".html", part => File.WriteAllTextAsync(part, htmlSourceCode));
     }
 
     public void Dispose() => disposed = true;

@@ -1,7 +1,8 @@
 /*
  * Gives every page the injected navigation, authentication and JavaScript services, a NavigateTo
  * helper, and a one-time hook, OnFirstRenderAsync, that runs after the first render and passes any
- * exception to ReportException, which hands it to the navigation service, instead of rethrowing it.
+ * exception to ReportException, which hands it to the navigation service, instead of rethrowing
+ * it.
  */
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
