@@ -158,24 +158,23 @@ namespace PrinterPosBlazor.ViewModels
             // dashboard no longer receives agent events.
             base.InternalDisposeManaged();
 
-            ((INotifyPropertyChanged)LocalServerAgent).PropertyChanged -= LocalServerAgent_PropertyChanged;
-            ((INotifyPropertyChanged)CloudServerAgent).PropertyChanged -= CloudServerAgent_PropertyChanged;
+            LocalServerAgent.PropertyChanged -= LocalServerAgent_PropertyChanged;
+            CloudServerAgent.PropertyChanged -= CloudServerAgent_PropertyChanged;
             
         }
 
         /// <inheritdoc />
         public override async ValueTask OnFirstRenderAsync()
         {
-            // The redirect check runs first, then both agents' change events are hooked. The casts
-            // throw if an agent does not implement INotifyPropertyChanged.
+            // The redirect check runs first, then both agents' change events are hooked.
             await base.OnFirstRenderAsync();
 
             // No esta en modo develop, entonces redirecciona a dashboard
             if (!NavigationService.IsViewMode && !NavigationService.IsDebug)
                 NavigationService.NavigateTo("/", false, false);
 
-            ((INotifyPropertyChanged)LocalServerAgent).PropertyChanged += LocalServerAgent_PropertyChanged;
-            ((INotifyPropertyChanged)CloudServerAgent).PropertyChanged += CloudServerAgent_PropertyChanged;
+            LocalServerAgent.PropertyChanged += LocalServerAgent_PropertyChanged;
+            CloudServerAgent.PropertyChanged += CloudServerAgent_PropertyChanged;
 
             PageTitle = Labels.Dashboard;
 

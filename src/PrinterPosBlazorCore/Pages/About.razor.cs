@@ -23,7 +23,7 @@ public class About : AboutBase
         builder.OpenComponent<PageTitle>(0);
         builder.AddAttribute(1, "ChildContent", (RenderFragment)(titleContent =>
         {
-            titleContent.AddContent(2, ((BaseViewModel)ViewModel)?.PageTitle);
+            titleContent.AddContent(2, ViewModel?.PageTitle);
         }));
         builder.CloseComponent();
 
@@ -31,7 +31,7 @@ public class About : AboutBase
 
         builder.OpenElement(4, "h1");
         builder.AddAttribute(5, ScopeAttribute);
-        builder.AddContent(6, ((BaseViewModel)ViewModel)?.PageTitle);
+        builder.AddContent(6, ViewModel?.PageTitle);
         builder.CloseElement();
 
         builder.AddMarkupContent(7, "\r\n\r\n");

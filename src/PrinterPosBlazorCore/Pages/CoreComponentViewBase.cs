@@ -35,12 +35,10 @@ public abstract class CoreComponentViewBase<T> : CoreComponentBase, IDisposable 
         {
             if (disposing)
             {
-                // The casts require T to implement both INotifyPropertyChanged and IDisposable;
-                // otherwise they throw InvalidCastException here and in OnInitializedAsync.
                 if (ViewModel is not null)
                 {
-                    ((INotifyPropertyChanged)ViewModel).PropertyChanged -= ViewModel_PropertyChanged;
-                    ((IDisposable)ViewModel).Dispose();
+                    ViewModel.PropertyChanged -= ViewModel_PropertyChanged;
+                    ViewModel.Dispose();
                 }
             }
 
@@ -79,7 +77,7 @@ public abstract class CoreComponentViewBase<T> : CoreComponentBase, IDisposable 
 
         if (ViewModel is not null)
         {
-            ((INotifyPropertyChanged)ViewModel).PropertyChanged += ViewModel_PropertyChanged;
+            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
             await ViewModel.OnViewInitializedAsync();
         }
     }
