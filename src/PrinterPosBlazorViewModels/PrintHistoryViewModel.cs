@@ -118,8 +118,7 @@ namespace PrinterPosBlazor.ViewModels
         [RelayCommand(AllowConcurrentExecutions = false)]
         protected async Task LoadPrintHistoryAsync()
         {
-            var collection = await LocalServerAgent.GetPrintHistoryAsync();
-            PrintHistory = collection;
+            PrintHistory = await LocalServerAgent.GetPrintHistoryAsync();
         }
 
         [RelayCommand(AllowConcurrentExecutions = false, CanExecute = nameof(PrintSelectedJobCan))]
@@ -134,13 +133,11 @@ namespace PrinterPosBlazor.ViewModels
             // their path, and any other type sends nothing.
             if (SelectedPrintJob?.Job is PrintHtmlJob htmlJob)
             {
-                string queue = SelectedQueue!;
-                await LocalServerAgent.SilentHtmlPrintAsync(htmlJob.HtmlSourceCode, queue);
+                await LocalServerAgent.SilentHtmlPrintAsync(htmlJob.HtmlSourceCode, SelectedQueue!);
             }
             else if (PrintSelectedJobCan() && SelectedPrintJob?.Job is PrintFileJob fileJob)
             {
-                string queue = SelectedQueue!;
-                await LocalServerAgent.SilentPrintAsync(fileJob.PathAndFileName, queue);
+                await LocalServerAgent.SilentPrintAsync(fileJob.PathAndFileName, SelectedQueue!);
             }
         }
 

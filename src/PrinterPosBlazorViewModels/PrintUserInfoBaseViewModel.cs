@@ -54,8 +54,7 @@ namespace PrinterPosBlazor.ViewModels
         /// </summary>
         protected async System.Threading.Tasks.ValueTask LoadPrinterUserInfoAsync()
         {
-            var printerUserInfo = await PrinterUserInfoService.GetPrinterUserInfoAsync();
-            PrintUserInfo = printerUserInfo;
+            PrintUserInfo = await PrinterUserInfoService.GetPrinterUserInfoAsync();
             PopulateDeviceOptions();
             PopulateQueueOptions();
         }

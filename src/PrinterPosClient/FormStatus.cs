@@ -84,8 +84,7 @@ namespace PrinterPosClient
                 Assembly assembly = Assembly.Load(new AssemblyName(string.Join(", ", parts)));
                 if (assembly != null)
                 {
-                    object[] tmp = assembly.GetCustomAttributes(true);
-                    foreach (object obAtt in tmp)
+                    foreach (object obAtt in assembly.GetCustomAttributes(true))
                     {
                         AssemblyFileVersionAttribute attFileVer = obAtt as AssemblyFileVersionAttribute;
                         if (attFileVer != null)

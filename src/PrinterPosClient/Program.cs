@@ -37,8 +37,7 @@ namespace PrinterPosClient
             // English.
             try
             {
-                var initString = Settings.Default.LanguageString;
-                Thread.CurrentThread.CurrentUICulture = new CultureInfo(initString);
+                Thread.CurrentThread.CurrentUICulture = new CultureInfo(Settings.Default.LanguageString);
             }
             catch (Exception)
             {

@@ -128,10 +128,8 @@ public class PrintService
                 // Another run may have taken the last job while this one waited.
                 if (printQueue.Count == 0) continue;
 
-                var printService = PrintWorker;
-
                 var currentJob = await DequeueJobAsync();
-                await printService.Print(currentJob);
+                await PrintWorker.Print(currentJob);
 
                 // The first pause gives the worker time to report IsWorking; the loop then polls
                 // every quarter second until it finishes.
@@ -252,10 +250,8 @@ public class PrintService
                             }
                         }
                     }
-                    catch (Exception err)
+                    catch (Exception)
                     {
-                        var errorMessage = err.Message;
-
                         PrinterNotFoundDelegate?.Invoke(job.RemotePath);
                         // Clearing the remote fields and re-adding the job turns it into a local
                         // job for its own printer name.

@@ -30,8 +30,7 @@ public class LocalStorageService : ILocalStorageService
             localSettings = new(20);
         else
         {
-            var temp = JsonSerializer.Deserialize<Dictionary<string, object>?>(Settings.Default.LocalSettings);
-            localSettings = temp!;
+            localSettings = JsonSerializer.Deserialize<Dictionary<string, object>?>(Settings.Default.LocalSettings)!;
         }
     }
 
