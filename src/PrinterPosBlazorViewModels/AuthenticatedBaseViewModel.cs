@@ -15,7 +15,7 @@ namespace PrinterPosBlazor.ViewModels;
 public abstract class AuthenticatedBaseViewModel : BaseViewModel
 {
     private IAuthenticationService authenticationService;
-    [Display(ResourceType = typeof(Labels), Name = "Signin")]
+    [Display(ResourceType = typeof(Labels), Name = nameof(Labels.Signin))]
     public bool IsAuthenticated => AuthenticationService.IsAuthenticated;
     protected IAuthenticationService AuthenticationService => authenticationService;
 

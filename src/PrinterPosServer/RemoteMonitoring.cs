@@ -87,14 +87,14 @@ namespace PrinterPosServer
                         {
                             if (LocalStorageService != null)
                             {
-                                await LocalStorageService.SetItemAsStringAsync("PrintServerAuthToken", newValue);
+                                await LocalStorageService.SetItemAsStringAsync(MonitorAgent.LOCAL_STORAGE_TOKEN_KEY, newValue);
                             }
                         },
                         async () =>
                         {
                             if (LocalStorageService != null)
                             {
-                                return await LocalStorageService.GetItemAsStringAsync("PrintServerAuthToken");
+                                return await LocalStorageService.GetItemAsStringAsync(MonitorAgent.LOCAL_STORAGE_TOKEN_KEY);
                             }
                             return null;
                         });
