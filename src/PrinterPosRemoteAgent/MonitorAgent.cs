@@ -113,8 +113,8 @@ namespace PrinterPosRemoteAgent
         {
             this.readOnly = readOnly;
             this.baseUrl = baseUrl ?? throw new ArgumentNullException(nameof(baseUrl));
-            this.queue1NextItemAsync = queue1NextItemAsync ?? throw new ArgumentNullException("queue1NextItem");
-            this.queue2NextItemAsync = queue2NextItemAsync ?? throw new ArgumentNullException("queue2NextItem");
+            this.queue1NextItemAsync = queue1NextItemAsync ?? throw new ArgumentNullException(nameof(queue1NextItemAsync));
+            this.queue2NextItemAsync = queue2NextItemAsync ?? throw new ArgumentNullException(nameof(queue2NextItemAsync));
             this.delegateUserRepository = delegateUserRepository ?? throw new ArgumentNullException(nameof(delegateUserRepository));
 
             this.apiKey = apiKey ?? throw new ArgumentNullException(nameof(apiKey));
@@ -396,7 +396,7 @@ namespace PrinterPosRemoteAgent
 
                         await delegateUserRepository.SaveUserAsync(userInfo, newCredential);
                     }
-                    catch (Exception _)
+                    catch (Exception)
                     {
                         await delegateUserRepository.SaveUserAsync(null, null);
                         return null;
@@ -504,7 +504,7 @@ namespace PrinterPosRemoteAgent
 
                     setSubscription(queueSubscription, queueSubscriptionDelete);
                 }
-                catch (Exception _)
+                catch (Exception)
                 {
                     // Setup failures are not rethrown: the slot is left stopped and the returned
                     // task completes normally.

@@ -22,9 +22,9 @@ namespace PrinterPosRemoteAgent.Services
 
         private readonly JsonSerializerSettings options;
 
-        public DelegateUserRepository(Func<string, Task> saveAction, Func<Task<string>> readFunction)
+        public DelegateUserRepository(Func<string, Task> saveAction, Func<Task<string>> readAction)
         {
-            readAction = readFunction ?? throw new ArgumentNullException(nameof(readAction));
+            this.readAction = readAction ?? throw new ArgumentNullException(nameof(readAction));
             this.saveAction = saveAction ?? throw new ArgumentNullException(nameof(saveAction));
 
             options = new JsonSerializerSettings();

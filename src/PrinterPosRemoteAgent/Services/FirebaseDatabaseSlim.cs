@@ -168,7 +168,7 @@ namespace PrinterPosRemoteAgent.Services
                     }
                 }
             }
-            catch (Exception _)
+            catch (Exception)
             {
 
             }
@@ -214,7 +214,7 @@ namespace PrinterPosRemoteAgent.Services
                     }
                 }
             }
-            catch (Exception _)
+            catch (Exception)
             {
 
             }
@@ -258,7 +258,7 @@ namespace PrinterPosRemoteAgent.Services
                     }
                 }
             }
-            catch (Exception _)
+            catch (Exception)
             {
 
             }
@@ -300,7 +300,7 @@ namespace PrinterPosRemoteAgent.Services
                     }
                 }
             }
-            catch (Exception _)
+            catch (Exception)
             {
 
             }
@@ -342,7 +342,7 @@ namespace PrinterPosRemoteAgent.Services
                     }
                 }
             }
-            catch (Exception _)
+            catch (Exception)
             {
 
             }
