@@ -76,7 +76,7 @@ namespace PrinterPosBlazor.ViewModels
 
         /// <summary>
         /// Required, with at most 8000 characters; a longer value records a validation error that
-        /// disables PrintCommand through CancelPrint.
+        /// disables PrintCommand through PrintCan.
         /// </summary>
         [Required(ErrorMessageResourceType = typeof(Labels), ErrorMessageResourceName = nameof(Labels.FieldRequiredTemplate))]
         [StringLength(8000, ErrorMessageResourceType = typeof(Labels), ErrorMessageResourceName = nameof(Labels.DocumentMaxLength))]
@@ -122,9 +122,9 @@ namespace PrinterPosBlazor.ViewModels
         /// CanExecute for PrintCommand, driven by HasErrors, which the validating setters update on
         /// each assignment.
         /// </summary>
-        protected bool CancelPrint() => !HasErrors;
+        protected bool PrintCan() => !HasErrors;
 
-        [RelayCommand(AllowConcurrentExecutions = false, CanExecute = nameof(CancelPrint))]
+        [RelayCommand(AllowConcurrentExecutions = false, CanExecute = nameof(PrintCan))]
         protected async Task PrintAsync()
         {
             // Both flags are cleared before the request, so a result from an earlier attempt is

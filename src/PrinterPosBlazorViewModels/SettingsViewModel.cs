@@ -143,10 +143,10 @@ public partial class SettingsViewModel : AuthenticatedBaseViewModel, ISettings
         }
 
         // Names are added in the order the agent returns them.
-        var l = await LocalServerAgent.GetPrinterNamesAsync();
-        for (var i = 0; i < l.Count; i++)
+        var printerNames = await LocalServerAgent.GetPrinterNamesAsync();
+        for (var i = 0; i < printerNames.Count; i++)
         {
-            PrinterOptions?.Add(l[i]);
+            PrinterOptions?.Add(printerNames[i]);
         }
     }
 

@@ -10,56 +10,56 @@ namespace PrinterPosClient
 {
     internal class PrintSettingsManagerWindows : PrintSettingsManager
     {
-        protected Settings RemoteSettings => Settings.Default;
+        protected Settings StoredSettings => Settings.Default;
         public override Task Load()
         {
             // Reload discards unsaved in-memory changes to Settings.Default, so the persisted
             // values are what get mapped.
             Settings.Default.Reload();
-            MapRemoteToInternal();
+            MapStoredToInternal();
             return Task.CompletedTask;
         }
 
         public override Task SaveAsync()
         {
-            MapInternalToRemote();
-            RemoteSettings.Save();
+            MapInternalToStored();
+            StoredSettings.Save();
             return Task.CompletedTask;
         }
 
 
         /// <summary>
-        /// This mapping and MapRemoteToInternal must list the same properties; a setting added to
+        /// This mapping and MapStoredToInternal must list the same properties; a setting added to
         /// only one is either never saved or never loaded.
         /// </summary>
-        protected void MapInternalToRemote()
+        protected void MapInternalToStored()
         {
-            RemoteSettings.LanguageString = LanguageString;
-            RemoteSettings.CloudDeviceName = CloudDeviceName;
-            RemoteSettings.CloudRemoteQueue1 = CloudRemoteQueue1;
-            RemoteSettings.CloudRemoteQueue2 = CloudRemoteQueue2;
-            RemoteSettings.UseCloud = UseCloud;
-            RemoteSettings.DeleteFileAfterPrint = DeleteFileAfterPrint;
-            RemoteSettings.Queue1PrinterName = Queue1PrinterName;
-            RemoteSettings.Queue2PrinterName = Queue2PrinterName;
-            RemoteSettings.Queue1RemotePath = Queue1RemotePath;
-            RemoteSettings.Queue2RemotePath = Queue2RemotePath;
-            RemoteSettings.TempPath = TempPath;
+            StoredSettings.LanguageString = LanguageString;
+            StoredSettings.CloudDeviceName = CloudDeviceName;
+            StoredSettings.CloudRemoteQueue1 = CloudRemoteQueue1;
+            StoredSettings.CloudRemoteQueue2 = CloudRemoteQueue2;
+            StoredSettings.UseCloud = UseCloud;
+            StoredSettings.DeleteFileAfterPrint = DeleteFileAfterPrint;
+            StoredSettings.Queue1PrinterName = Queue1PrinterName;
+            StoredSettings.Queue2PrinterName = Queue2PrinterName;
+            StoredSettings.Queue1RemotePath = Queue1RemotePath;
+            StoredSettings.Queue2RemotePath = Queue2RemotePath;
+            StoredSettings.TempPath = TempPath;
         }
 
-        protected void MapRemoteToInternal()
+        protected void MapStoredToInternal()
         {
-            LanguageString = RemoteSettings.LanguageString;
-            CloudDeviceName = RemoteSettings.CloudDeviceName;
-            CloudRemoteQueue1 = RemoteSettings.CloudRemoteQueue1;
-            CloudRemoteQueue2 = RemoteSettings.CloudRemoteQueue2;
-            UseCloud = RemoteSettings.UseCloud;
-            DeleteFileAfterPrint = RemoteSettings.DeleteFileAfterPrint;
-            Queue1PrinterName = RemoteSettings.Queue1PrinterName;
-            Queue2PrinterName = RemoteSettings.Queue2PrinterName;
-            Queue1RemotePath = RemoteSettings.Queue1RemotePath;
-            Queue2RemotePath = RemoteSettings.Queue2RemotePath;
-            TempPath = RemoteSettings.TempPath;
+            LanguageString = StoredSettings.LanguageString;
+            CloudDeviceName = StoredSettings.CloudDeviceName;
+            CloudRemoteQueue1 = StoredSettings.CloudRemoteQueue1;
+            CloudRemoteQueue2 = StoredSettings.CloudRemoteQueue2;
+            UseCloud = StoredSettings.UseCloud;
+            DeleteFileAfterPrint = StoredSettings.DeleteFileAfterPrint;
+            Queue1PrinterName = StoredSettings.Queue1PrinterName;
+            Queue2PrinterName = StoredSettings.Queue2PrinterName;
+            Queue1RemotePath = StoredSettings.Queue1RemotePath;
+            Queue2RemotePath = StoredSettings.Queue2RemotePath;
+            TempPath = StoredSettings.TempPath;
         }
     }
 }

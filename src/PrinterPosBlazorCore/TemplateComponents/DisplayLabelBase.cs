@@ -91,7 +91,7 @@ public abstract class DisplayLabelBase : ComponentBase
 
         // The factory runs only when the type has no entry yet. Only public instance properties
         // that have a [Display] attribute with a non-null name are stored.
-        Dictionary<string, string> type1 = DisplayNamesMap.GetValue(expressionType, t =>
+        Dictionary<string, string> displayNames = DisplayNamesMap.GetValue(expressionType, t =>
         {
             var dictionary = new Dictionary<string, string>();
             PropertyInfo[] properties = t.GetProperties(BindingFlags.Instance | BindingFlags.Public);
@@ -112,12 +112,12 @@ public abstract class DisplayLabelBase : ComponentBase
         });
         // Example: [Display(Name = "Printer name")] on Name gives "Printer name:". Without the
         // attribute, Name gives "Name:", or "Name" when DisplayColons is false.
-        var value = type1.TryGetValue(propertyName, out var valueOrDefault)
+        var value = displayNames.TryGetValue(propertyName, out var valueOrDefault)
                 ? valueOrDefault
                 : null;
-        var propertyType = value ?? propertyName;
+        var displayName = value ?? propertyName;
         return DisplayColons
-                ? $"{propertyType}:"
-                : propertyType;
+                ? $"{displayName}:"
+                : displayName;
     }
 }

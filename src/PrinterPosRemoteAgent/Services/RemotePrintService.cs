@@ -70,17 +70,16 @@ namespace PrinterPosRemoteAgent.Services
                     var db = new FirebaseDatabaseSlim(AuthenticationService.RemoteDatabaseName, firebaseToken: authIdToken, httpClientProvider: httpClient);
                     var details = new PrintHtmlRequestBase() { HTMLSource = htmlContent };
                     // Setting printed to false puts the job in the monitor's new-job filter. The
-                    // timestamp literal equals SERVER_TIMESTAMP_PLACEHOLDER, so the server fills
-                    // in its own time. The request field holds the serialized details as UTF-8
+                    // timestamp placeholder makes the server fill in its own time. The request field holds the serialized details as UTF-8
                     // bytes in Base64, and the monitor hands it unchanged to its print delegate.
-                    var queue = new RemotePrint()
+                    var remotePrint = new RemotePrint()
                     { 
                         printed = false,
-                        timestamp = "@@TS@@",
-                        request = System.Convert.ToBase64String(System.Text.UTF8Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(details)))
+                        timestamp = FirebaseDatabaseSlim.SERVER_TIMESTAMP_PLACEHOLDER,
+                        request = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(details)))
                     };
 
-                    isReady = await db.PostAsync($"{MonitorAgent.FIREBASE_QUEUE_BASE_PATH}/{userInfo.Uid}/{queueName}/{deviceName}", queue);
+                    isReady = await db.PostAsync($"{MonitorAgent.FIREBASE_QUEUE_BASE_PATH}/{userInfo.Uid}/{queueName}/{deviceName}", remotePrint);
                     operationCompleted = isReady;
                 }
             }
