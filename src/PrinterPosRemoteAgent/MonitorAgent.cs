@@ -202,17 +202,17 @@ namespace PrinterPosRemoteAgent
                 {
                     var userId = userInfo?.Uid;
                     // A missing node reads as null or empty, which leaves the result false.
-                    var printQueues = await FirebaseClient.Child($"{FIREBASE_USER_INFO_BASE_PATH}/{userId}/queues/{queueName}").OnceSingleAsync<string>();
-                    if (!string.IsNullOrWhiteSpace(printQueues))
+                    var deviceList = await FirebaseClient.Child($"{FIREBASE_USER_INFO_BASE_PATH}/{userId}/queues/{queueName}").OnceSingleAsync<string>();
+                    if (!string.IsNullOrWhiteSpace(deviceList))
                     {
-                        List<string>? printQueueList = null;
-                        string[]? queueArray = printQueues.Split(',');
-                        if (queueArray != null && queueArray.Length > 0)
+                        List<string>? deviceNames = null;
+                        string[]? deviceArray = deviceList.Split(',');
+                        if (deviceArray != null && deviceArray.Length > 0)
                         {
-                            printQueueList = new(queueArray);
+                            deviceNames = new(deviceArray);
                         }
 
-                        isValid = (printQueueList?.Count > 0 && printQueueList.IndexOf(deviceName) > -1);
+                        isValid = (deviceNames?.Count > 0 && deviceNames.IndexOf(deviceName) > -1);
                     }
                 }
             }
@@ -382,16 +382,16 @@ namespace PrinterPosRemoteAgent
                             RefreshToken = credential.RefreshToken
                         };
 
-                        var refreshToken = await new RefreshToken(firebaseAuthConfig).ExecuteAsync(request);
+                        var refreshResponse = await new RefreshToken(firebaseAuthConfig).ExecuteAsync(request);
 
                         // Keeps the original provider type; only the tokens and the expiry come
                         // from the refresh response.
                         newCredential = new FirebaseCredential()
                         {
-                            ExpiresIn = refreshToken.ExpiresIn,
-                            IdToken = refreshToken.IdToken,
+                            ExpiresIn = refreshResponse.ExpiresIn,
+                            IdToken = refreshResponse.IdToken,
                             ProviderType = credential.ProviderType,
-                            RefreshToken = refreshToken.RefreshToken
+                            RefreshToken = refreshResponse.RefreshToken
                         };
 
                         await delegateUserRepository.SaveUserAsync(userInfo, newCredential);

@@ -79,11 +79,11 @@ namespace PrinterPosServer
                 /* Default add headers */
                 AddDefaultHeaders(context.Response);
 
-                IFormFileCollection? form = (await context.Request.ReadFormAsync()).Files;
+                IFormFileCollection? files = (await context.Request.ReadFormAsync()).Files;
 
-                if (form != null && form.Count > 0)
+                if (files != null && files.Count > 0)
                 {
-                    foreach (var file in form)
+                    foreach (var file in files)
                     {
                         string fileFullPath = printApiService.GetNewPdfFullPath();
                         using (var fileStream = File.Create(fileFullPath, (int)file.Length))

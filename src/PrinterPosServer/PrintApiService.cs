@@ -31,7 +31,7 @@ namespace PrinterPosServer
         /// <summary>
         /// Percorso file temporanei locali
         /// </summary>
-        private readonly string TempPath;
+        private readonly string tempPath;
 
         #endregion
 
@@ -60,7 +60,7 @@ namespace PrinterPosServer
         public PrintApiService(IPrintNativeHandler printNativeHandler, string tempPath, string queue1PrinterName, string queue2PrinterName, bool deleteFileAfterPrint)
         {
             this.printNativeHandler = printNativeHandler;
-            TempPath = tempPath;
+            this.tempPath = tempPath;
             this.queue1PrinterName = queue1PrinterName;
             this.queue2PrinterName = queue2PrinterName;
             this.deleteFileAfterPrint = deleteFileAfterPrint;
@@ -78,11 +78,11 @@ namespace PrinterPosServer
         public string GetNewPdfFullPath()
         {
             /* Creazione directory */
-            if (!Directory.Exists(TempPath))
+            if (!Directory.Exists(tempPath))
             {
-                Directory.CreateDirectory(TempPath);
+                Directory.CreateDirectory(tempPath);
             }
-            return $"{TempPath}/{DateTime.Now.ToString("yyyyMMdd-HHmmss-ff")}-{Guid.NewGuid():N}.pdf";
+            return $"{tempPath}/{DateTime.Now.ToString("yyyyMMdd-HHmmss-ff")}-{Guid.NewGuid():N}.pdf";
         }
 
         /// <summary>

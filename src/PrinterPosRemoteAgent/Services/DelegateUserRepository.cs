@@ -49,9 +49,9 @@ namespace PrinterPosRemoteAgent.Services
 
         public virtual async Task<(UserInfo, FirebaseCredential)> ReadUserAsync()
         {
-            var response = JsonConvert.DeserializeObject<UserDal>(await readAction(), options);
+            var storedUser = JsonConvert.DeserializeObject<UserDal>(await readAction(), options);
             
-            return (response.UserInfo, response.Credential);
+            return (storedUser.UserInfo, storedUser.Credential);
         }
 
         /// <summary>
@@ -65,8 +65,8 @@ namespace PrinterPosRemoteAgent.Services
 
         public virtual async Task SaveUserAsync(User user)
         {
-            var request = JsonConvert.SerializeObject(new UserDal(user.Info, user.Credential), options);     
-            await saveAction(request);
+            var serializedUser = JsonConvert.SerializeObject(new UserDal(user.Info, user.Credential), options);     
+            await saveAction(serializedUser);
         }
 
         /// <summary>
@@ -75,8 +75,8 @@ namespace PrinterPosRemoteAgent.Services
         /// </summary>
         public virtual async Task SaveUserAsync(UserInfo userInfo, FirebaseCredential? credential)
         {
-            var request = JsonConvert.SerializeObject(new UserDal(userInfo, credential), options);
-            await saveAction(request);
+            var serializedUser = JsonConvert.SerializeObject(new UserDal(userInfo, credential), options);
+            await saveAction(serializedUser);
         }
 
         public bool UserExists()
